@@ -182,6 +182,20 @@ public class JobTests {
     }
 
     [Fact]
+    public void RandomShowsAStageOfTheGrid() {
+        Load("SampleScene");
+        PointAt("Random");
+        Program.Step("Space");
+        Assert.Contains(Find("StageName").GetComponent<Text>().text, Grid());
+        Assert.True(Find("StageBanner").activeSelf);
+        Program.Step("Q");
+        Program.Step("Vertical=-20");
+        PointAt("Random");
+        Program.Step("Space");
+        Assert.False(Find("StageBanner").activeSelf);
+    }
+
+    [Fact]
     public void EscapeQuits() {
         Load("SampleScene");
         Program.Step("Escape");

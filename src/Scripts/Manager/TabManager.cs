@@ -170,7 +170,9 @@ public class TabManager : MonoBehaviour {
     }
 
     public void SetRandomStage(CursorScript cursor) {
-
+        if (currentStagesObjects.Count > 0) {
+            cursor.SetCurrentStage(currentStagesObjects[Random.Range(0, currentStagesObjects.Count)]);
+        }
     }
 
     //Deactivates previous tab, sets the new current tab and activates it
