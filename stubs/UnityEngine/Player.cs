@@ -102,6 +102,7 @@ namespace UnityEngine {
     //Reads src/Resources, copied beside the build
     public static class Resources {
         static string root = Path.Combine(System.AppContext.BaseDirectory, "Resources");
+        //Each asset is loaded once, so that every load gives the same object, as in Unity
         static Dictionary<string, Object> assets = new Dictionary<string, Object>();
 
         public static T Load<T>(string path) where T : Object, new() {
