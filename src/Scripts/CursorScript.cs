@@ -162,7 +162,7 @@ public class CursorScript : MonoBehaviour {
 
         if (newObject != lastObjectHeld) {
 
-            //объект держал последний раз
+            //The object it was holding last time
             if (lastObjectHeld.CompareTag("Tab")) {
                 lastObjectHeld.GetComponent<Animator>().SetBool("Hovered", false);
             }
